@@ -1,0 +1,31 @@
+using System;
+using System.Net.NetworkInformation;
+
+namespace Temperaturdecke.Misc
+{
+    public static class Internet
+    {
+        /// <summary>
+        /// Any exception, such as a blocked ping, counts as no connection; only a successful reply
+        /// returns true.
+        /// </summary>
+        public static bool InternetVerfuegbar()
+        {
+            try
+            {
+                var ping = new Ping();
+                // Networks that block ICMP are reported as offline even if web access works.
+                var result = ping.Send("8.8.8.8"); // Ping Google DNS server
+                if (result != null && result.Status == IPStatus.Success)
+                {
+                    return true;
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            return false;
+        }
+    }
+}
