@@ -15,7 +15,7 @@ namespace Temperaturdecke.Misc
             {
                 var ping = new Ping();
                 // Networks that block ICMP are reported as offline even if web access works.
-                var result = ping.Send("8.8.8.8"); // Ping Google DNS server
+                var result = ping.Send(Properties.Settings.Default.PingAdresse);
                 if (result != null && result.Status == IPStatus.Success)
                 {
                     return true;

@@ -19,7 +19,7 @@ namespace Temperaturdecke.Misc
             var retValue = new Dictionary<DateTime, double>();
             try
             {
-                var client = new RestClient("https://archive-api.open-meteo.com/v1");
+                var client = new RestClient(Properties.Settings.Default.ArchivApiUrl);
                 var request = new RestRequest("/archive", Method.Get);
 
                 // Invariant dot-decimal formatting is needed because a German culture would write

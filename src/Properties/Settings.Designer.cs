@@ -13,6 +13,30 @@ namespace Temperaturdecke.Properties {
         {
         }
 
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://archive-api.open-meteo.com/v1")]
+        public string ArchivApiUrl {
+            get {
+                return ((string)(this["ArchivApiUrl"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://geocoding-api.open-meteo.com/v1")]
+        public string GeocodingApiUrl {
+            get {
+                return ((string)(this["GeocodingApiUrl"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("8.8.8.8")]
+        public string PingAdresse {
+            get {
+                return ((string)(this["PingAdresse"]));
+            }
+        }
+
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
     }
 }
