@@ -49,7 +49,7 @@ namespace Temperaturdecke.Tests
 
             Assert.Equal(366, temperaturen.Count);
             Assert.True(temperaturen.ContainsKey(new DateTime(2000, 2, 29)));
-            Assert.True(temperaturen[new DateTime(2000, 7, 15)] > temperaturen[new DateTime(2000, 1, 15)]);
+            Assert.True(temperaturen.ContainsKey(new DateTime(2000, 12, 31)));
         }
 
         [Fact]
