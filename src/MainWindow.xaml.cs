@@ -280,6 +280,10 @@ namespace Temperaturdecke
 
         private void PDF_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            var width = Width;
+            var height = Height;
+            var selectedTab1 = TabItemVorschau.IsSelected;
+            var selectedTab2 = TabItemKalender.IsSelected;
             try
             {
                 // Zoom is reset and the canvas resized so the export captures the preview at scale
@@ -290,16 +294,10 @@ namespace Temperaturdecke
                 DeckeScrollViewer.UpdateLayout();
                 DeckeScrollViewer_OnLayoutUpdated(null, null);
 
-                var width = Width;
-                var height = Height;
-
                 // The window is enlarged temporarily so the captured grids lay out at a fixed
                 // large size; the old size is restored afterwards.
                 Width = 1920;
                 Height = 1200;
-
-                var selectedTab1 = TabItemVorschau.IsSelected;
-                var selectedTab2 = TabItemKalender.IsSelected;
 
                 // Both tabs are selected in turn so each tab's content is realised and laid out
                 // before being captured.
@@ -317,17 +315,19 @@ namespace Temperaturdecke
                 TabItemVorschau.UpdateLayout();
                 TabItemKalender.IsSelected = true;
                 TabItemVorschau.UpdateLayout();
-
-                // Restores whichever tab the user had open before the export.
+            }
+            catch (Exception)
+            {
+                ShowError("Die PDF-Datei konnte nicht erzeugt werden.");
+            }
+            finally
+            {
+                // Restores whichever tab the user had open before the export, also after a failure.
                 TabItemVorschau.IsSelected = selectedTab1;
                 TabItemKalender.IsSelected = selectedTab2;
 
                 Width = width;
                 Height = height;
-            }
-            catch (Exception)
-            {
-                ShowError("Die PDF-Datei konnte nicht erzeugt werden.");
             }
         }
 

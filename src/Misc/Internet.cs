@@ -13,9 +13,12 @@ namespace Temperaturdecke.Misc
         {
             try
             {
-                var ping = new Ping();
-                // Networks that block ICMP are reported as offline even if web access works.
-                var result = ping.Send(Properties.Settings.Default.PingAdresse);
+                PingReply result;
+                using (var ping = new Ping())
+                {
+                    // Networks that block ICMP are reported as offline even if web access works.
+                    result = ping.Send(Properties.Settings.Default.PingAdresse);
+                }
                 if (result != null && result.Status == IPStatus.Success)
                 {
                     return true;

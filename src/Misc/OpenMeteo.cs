@@ -19,7 +19,6 @@ namespace Temperaturdecke.Misc
             var retValue = new Dictionary<DateTime, double>();
             try
             {
-                var client = new RestClient(Properties.Settings.Default.ArchivApiUrl);
                 var request = new RestRequest("/archive", Method.Get);
 
                 // Invariant dot-decimal formatting is needed because a German culture would write
@@ -36,7 +35,11 @@ namespace Temperaturdecke.Misc
                 request.AddParameter("timezone", "Europe/Berlin");
 
                 // Ausführen der Anfrage
-                RestResponse response = client.Execute(request);
+                RestResponse response;
+                using (var client = new RestClient(Properties.Settings.Default.ArchivApiUrl))
+                {
+                    response = client.Execute(request);
+                }
 
                 // Prüfen, ob die Anfrage erfolgreich war
                 if (response.IsSuccessful)

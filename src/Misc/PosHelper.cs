@@ -14,14 +14,17 @@ namespace Temperaturdecke.Misc
         /// </summary>
         public static Coordinate GetPosFromAddress(string address, out string detailInfo)
         {
-            var client = new RestClient(Properties.Settings.Default.GeocodingApiUrl);
             var request = new RestRequest("/search", Method.Get);
             request.AddParameter("name", address);
             request.AddParameter("count", 1);
             request.AddParameter("language", "de");
             request.AddParameter("format", "json");
 
-            RestResponse response = client.Execute(request);
+            RestResponse response;
+            using (var client = new RestClient(Properties.Settings.Default.GeocodingApiUrl))
+            {
+                response = client.Execute(request);
+            }
             // Without a hit the service answers an object with no "results".
             var results = response.IsSuccessful && JsonConvert.DeserializeObject(response.Content) is JObject jObject
                 ? jObject["results"] as JArray
