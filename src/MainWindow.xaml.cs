@@ -282,8 +282,8 @@ namespace Temperaturdecke
         {
             var width = Width;
             var height = Height;
-            var selectedTab1 = TabItemVorschau.IsSelected;
-            var selectedTab2 = TabItemKalender.IsSelected;
+            var vorschauSelected = TabItemVorschau.IsSelected;
+            var kalenderSelected = TabItemKalender.IsSelected;
             try
             {
                 // Zoom is reset and the canvas resized so the export captures the preview at scale
@@ -323,8 +323,8 @@ namespace Temperaturdecke
             finally
             {
                 // Restores whichever tab the user had open before the export, also after a failure.
-                TabItemVorschau.IsSelected = selectedTab1;
-                TabItemKalender.IsSelected = selectedTab2;
+                TabItemVorschau.IsSelected = vorschauSelected;
+                TabItemKalender.IsSelected = kalenderSelected;
 
                 Width = width;
                 Height = height;
