@@ -145,19 +145,19 @@ namespace Temperaturdecke
         {
             VorschauLoeschen();
 
-            // Each day is one horizontal stroke c units thick, stacked without gaps; with c = 2
-            // the 365th stripe starts at y = 728.
+            // Each day is one horizontal stroke, stacked without gaps; with a thickness of 2 the
+            // 365th stripe starts at y = 728.
             var i = 0;
-            var c = 2;
+            var strokeThickness = 2;
             foreach (var item in vorschauDaten)
             {
                 var line = new Line()
                 {
                     X1 = 0,
                     X2 = 500,
-                    Y1 = i * c,
-                    Y2 = i * c,
-                    StrokeThickness = c,
+                    Y1 = i * strokeThickness,
+                    Y2 = i * strokeThickness,
+                    StrokeThickness = strokeThickness,
                     Stroke = new SolidColorBrush(item.Value)
                 };
                 CanvasDecke.Children.Add(line);
