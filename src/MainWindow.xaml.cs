@@ -350,7 +350,7 @@ namespace Temperaturdecke
                     return;
                 }
                 // Only the lookup's side effect of filling the detail label is needed here.
-                var coordinate = CheckLocation();
+                CheckLocation();
             }
             catch (Exception)
             {
